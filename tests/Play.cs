@@ -1,0 +1,35 @@
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Play
+{
+    protected const float FRAME = 1f / 60f;
+
+    static Play()
+    {
+        Scenes.Register();
+    }
+
+    protected Play()
+    {
+        PlayerPrefs.DeleteAll();
+    }
+
+    protected static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds - FRAME / 2f; t += FRAME)
+            Scenes.Step(FRAME);
+    }
+
+    protected static T Get<T>(string name) => Engine.Find(name).GetComponent<T>();
+
+    protected static AudioSource Music => GameObject.FindGameObjectWithTag("MusicController").GetComponent<AudioSource>();
+
+    protected static void Boot()
+    {
+        Engine.Boot("MenuFromStart");
+        Run(FRAME);
+    }
+}

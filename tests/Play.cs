@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,5 +32,18 @@ public abstract class Play
     {
         Engine.Boot("MenuFromStart");
         Run(FRAME);
+    }
+
+    protected static void Level(int level)
+    {
+        PlayerPrefs.SetInt("Progress", level);
+        Boot();
+        Get<MenuManager>("MenuManager").Play();
+        Run(1f + FRAME);
+    }
+
+    protected static T Field<T>(object target, string name)
+    {
+        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 }

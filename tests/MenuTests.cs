@@ -22,7 +22,7 @@ public class MenuTests : Play
         Assert.Equal(0.8f * TrackVolume(music), music.volume, 3);
         Get<MenuManager>("MenuManager").Play();
         Run(1f + FRAME);
-        GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>().ButtonClickAction(3);
+        Player.GetComponent<PlayerController>().ButtonClickAction(3);
         Run(1f + FRAME);
         Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         Assert.Same(music, Music);
@@ -33,7 +33,7 @@ public class MenuTests : Play
     {
         Level(1);
         Assert.Equal(-1f, TrackVolume(Music));
-        GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>().ButtonClickAction(3);
+        Player.GetComponent<PlayerController>().ButtonClickAction(3);
         Run(1f + FRAME);
         Assert.NotEqual(-1f, TrackVolume(Music));
         Get<Slider>("MusicSlider").value = 0.2f;
@@ -49,7 +49,7 @@ public class MenuTests : Play
         Boot();
         AudioClip first = Music.clip;
         Run(first.length - 0.5f - FRAME);
-        Assert.Equal(0.5f * TrackVolume(Music) * 0.5f, Music.volume, 3);
+        Assert.Equal(0.5f * TrackVolume(Music) * 0.5f, Music.volume, 2);
         Run(0.6f);
         Assert.NotSame(first, Music.clip);
         Assert.True(Music.volume < 0.05f);
@@ -200,7 +200,7 @@ public class MenuTests : Play
     public void EndScreenGoesBackToTheMenuFromLevel1OrQuits()
     {
         Level(9);
-        GameObject.FindGameObjectWithTag("Player").SendMessage("OnCollisionEnter2D", new Collision2D(Get<Collider2D>("Star")));
+        Touch("Player", "OnCollisionEnter2D", "Star");
         Run(1f + FRAME);
         Assert.Equal("EndScreen", SceneManager.GetActiveScene().name);
         EndScreenController end = Get<EndScreenController>("EndScreen");

@@ -28,6 +28,14 @@ public abstract class Play
 
     protected static AudioSource Music => GameObject.FindGameObjectWithTag("MusicController").GetComponent<AudioSource>();
 
+    protected static GameObject Player => GameObject.FindGameObjectWithTag("Player");
+
+    protected static void Touch(string name, string message, string other)
+    {
+        Collider2D collider = Get<Collider2D>(other);
+        Engine.Find(name).SendMessage(message, message.Contains("Collision") ? new Collision2D(collider) : collider);
+    }
+
     protected static void Boot()
     {
         Engine.Boot("MenuFromStart");

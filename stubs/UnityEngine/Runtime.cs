@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
         Escape,
         R,
         Space

@@ -8,8 +8,6 @@ public class LevelObjectTests : Play
     static readonly Color ScaleColor = new Color(0.2641509f, 0.09065933f, 0.05357778f, 1);
     static readonly Color DecreaseColor = new Color(0.23137259f, 0.73885935f, 0.9960784f, 1);
 
-    static int Count(string name) => Engine.Objects.Count(o => o.name == name);
-
     [Fact]
     public void ScalersGrowWhileThePlayerStandsOnThem()
     {

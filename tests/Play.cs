@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,8 @@ public abstract class Play
     protected static T Get<T>(string name) => Engine.Find(name).GetComponent<T>();
 
     protected static AudioSource Music => GameObject.FindGameObjectWithTag("MusicController").GetComponent<AudioSource>();
+
+    protected static int Count(string name) => Engine.Objects.Count(o => o.name == name);
 
     protected static GameObject Player => GameObject.FindGameObjectWithTag("Player");
 

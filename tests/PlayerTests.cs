@@ -7,7 +7,6 @@ public class PlayerTests : Play
 {
     static Rigidbody2D Body => Player.GetComponent<Rigidbody2D>();
     static int Animation => Player.GetComponent<Animator>().GetInteger("CurrentAnimation");
-    static int Count(string name) => Engine.Objects.Count(o => o.name == name);
 
     [Fact]
     public void RunningFacesTheWayWithStepsAndDustInTheGroundColour()

@@ -5,6 +5,8 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
+    public const float FRAME = 1f / 60f;
+
     public static void Register()
     {
         Engine.AddScene("MenuFromStart", MenuFromStart);
@@ -22,6 +24,12 @@ public static class Scenes
                 obj.transform.position = obj.transform.position + (Vector3)body.velocity * (dt * Time.timeScale);
         }
         Engine.Frame(dt);
+    }
+
+    public static void Run(float seconds)
+    {
+        for (float t = 0f; t < seconds - FRAME / 2f; t += FRAME)
+            Step(FRAME);
     }
 
     static GameObject Make(string name, string tag, float x, float y, Transform parent = null, float scale_x = 1f, float scale_y = 1f)

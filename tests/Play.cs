@@ -7,7 +7,7 @@ using Xunit;
 
 public abstract class Play
 {
-    protected const float FRAME = 1f / 60f;
+    protected const float FRAME = Scenes.FRAME;
 
     static Play()
     {
@@ -19,11 +19,7 @@ public abstract class Play
         PlayerPrefs.DeleteAll();
     }
 
-    protected static void Run(float seconds)
-    {
-        for (float t = 0f; t < seconds - FRAME / 2f; t += FRAME)
-            Scenes.Step(FRAME);
-    }
+    protected static void Run(float seconds) => Scenes.Run(seconds);
 
     protected static T Get<T>(string name) => Engine.Find(name).GetComponent<T>();
 

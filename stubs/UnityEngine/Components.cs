@@ -49,13 +49,13 @@ namespace UnityEngine
         {
             foreach (GameObject obj in Engine.Objects)
             {
-                if (!obj.activeInHierarchy)
-                    continue;
                 Vector3 centre = obj.transform.position;
                 Vector3 size = obj.transform.lossyScale;
+                if (!obj.activeInHierarchy || Mathf.Abs(point.x - centre.x) > Mathf.Abs(size.x) / 2f || Mathf.Abs(point.y - centre.y) > Mathf.Abs(size.y) / 2f)
+                    continue;
                 foreach (Component component in obj.components)
                 {
-                    if (component is Collider2D collider && collider.enabled && Mathf.Abs(point.x - centre.x) <= Mathf.Abs(size.x) / 2f && Mathf.Abs(point.y - centre.y) <= Mathf.Abs(size.y) / 2f)
+                    if (component is Collider2D collider && collider.enabled)
                         return collider;
                 }
             }

@@ -18,6 +18,7 @@ public class LevelObjectTests : Play
         Touch("Block", "OnCollisionStay2D", "Player");
         Assert.True(sound.isPlaying);
         Run(1f);
+        Assert.True(sound.isPlaying);
         Transform block = Engine.Find("Block").transform;
         Assert.Equal(1.5f, block.localScale.x, 4);
         Assert.Equal(ScaleColor, Get<SpriteRenderer>("Block").color);
@@ -46,10 +47,12 @@ public class LevelObjectTests : Play
         Assert.Equal(0.5f, crystal.localScale.x, 3);
         Assert.Equal(0.25f, crystal.GetChild(0).localScale.x, 3);
         Assert.Equal(DecreaseColor, Get<SpriteRenderer>("Block").color);
+        Assert.True(Get<AudioSource>("ScalerSound").isPlaying);
         Assert.Equal((Player.transform.position, crystal.position), (material.GetVector("_PlayerPos"), material.GetVector("_Pos")));
         Run(0.5f);
         Assert.True(crystal == null);
         Assert.Equal((1, 1), (Count("CrystalDeathParticles"), Count("CrystalDestroySound")));
+        Assert.False(Get<AudioSource>("ScalerSound").isPlaying);
         float scale = block.localScale.x;
         Run(0.5f);
         Assert.Equal(scale, block.localScale.x);

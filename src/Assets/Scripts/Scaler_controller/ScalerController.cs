@@ -5,6 +5,7 @@ public class ScalerController : MonoBehaviour
 {
 
     private bool is_scaling;
+    private bool was_decreacing;
     [HideInInspector] public bool is_decreacing;
     [SerializeField] private float scale_speed = 0.1f;
 
@@ -64,6 +65,7 @@ public class ScalerController : MonoBehaviour
         }
         else if (is_decreacing)
         {
+            was_decreacing = true;
             scaler_sound.UnPause();
             Vector3 change = new Vector3(transform.localScale.x - start_scale.x * scale_speed * Time.deltaTime * 2.5f, transform.localScale.y - start_scale.y * scale_speed * Time.deltaTime * 2.5f, 1);
             transform.localScale = change;
@@ -80,7 +82,11 @@ public class ScalerController : MonoBehaviour
         }
         else
         {
-            scaler_sound.Pause();
+            if (was_decreacing)
+            {
+                was_decreacing = false;
+                scaler_sound.Pause();
+            }
             if (sprite != null)
             {
                 sprite.color = start_color;

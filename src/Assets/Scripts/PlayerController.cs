@@ -70,8 +70,8 @@ public class PlayerController : MonoBehaviour
         {
             if (is_restarting)
             {
-                Color __color = GetComponent<SpriteRenderer>().color;
-                GetComponent<SpriteRenderer>().color = new Color(__color.r, __color.g, __color.b, __color.a - Time.deltaTime);
+                Color color = GetComponent<SpriteRenderer>().color;
+                GetComponent<SpriteRenderer>().color = new Color(color.r, color.g, color.b, color.a - Time.deltaTime);
             }
             rb.gravityScale = 0;
             rb.velocity = Vector2.zero;
@@ -109,16 +109,16 @@ public class PlayerController : MonoBehaviour
         if (anim.GetInteger("CurrentAnimation") == 1)
         {
             running_timer -= Time.deltaTime;
-            bool facingRight = transform.eulerAngles.y == 180f;
+            bool facing_left = transform.eulerAngles.y == 180f;
             if (running_timer < 0f)
             {
                 SpawnSound(RunSoundPrefabs[Random.Range(0, RunSoundPrefabs.Length)], 1);
                 GameObject p = Instantiate(
                     RunParticles,
-                    transform.position + new Vector3((facingRight ? 1 : -1) * 0.2f, -0.7f, 0f),
+                    transform.position + new Vector3((facing_left ? 1 : -1) * 0.2f, -0.7f, 0f),
                     Quaternion.identity
                 );
-                p.transform.eulerAngles = new Vector3(facingRight ? -67.5f : -112.5f, 90, -90);
+                p.transform.eulerAngles = new Vector3(facing_left ? -67.5f : -112.5f, 90, -90);
                 var particle_settings = p.GetComponent<ParticleSystem>().main;
                 particle_settings.startColor = TouchingColor;
                 running_timer += 0.41666666f;

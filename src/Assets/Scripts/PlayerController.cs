@@ -395,7 +395,7 @@ public class PlayerController : MonoBehaviour
         }
     }
 
-    [Tooltip("0 - pause; 1 - resume; 2 - restart; 3 - menu")]
+    // 0 - pause; 1 - resume; 2 - restart; 3 - menu
     public void ButtonClickAction(int type)
     {
         switch (type)

@@ -20,15 +20,15 @@ public class BoxDestroyerConrtoller : MonoBehaviour
 
     private void Update()
     {
-        int correct = 0;
+        int suffocated_points = 0;
         for (int i = 0; i < DeathPoints.Length; i++)
         {
             if(DeathPoints[i].suffocated == true)
             {
-                correct += 1;
+                suffocated_points += 1;
             }
         }
-        if(correct >= (DeathPoints.Length - 1))
+        if(suffocated_points >= (DeathPoints.Length - 1))
         {
             Destroy();
         }

@@ -51,8 +51,8 @@ public class MenuPlayerController : MonoBehaviour
             }
         }
 
-        Vector2 CURRENT = Input.mousePosition;
-        if (Vector2.Distance(previous_frame_mouse_pos, CURRENT) < 0.01f)
+        Vector2 current_frame_mouse_pos = Input.mousePosition;
+        if (Vector2.Distance(previous_frame_mouse_pos, current_frame_mouse_pos) < 0.01f)
         {
             afkTimer += Time.deltaTime;
             if(afkTimer > 1.5f)

@@ -130,7 +130,7 @@ public class PlayerController : MonoBehaviour
             if (running_timer < 0f)
             {
                 SpawnSound(RunSoundPrefabs[Random.Range(0, RunSoundPrefabs.Length)], 0.6f);
-                running_timer += 0.333333343f;
+                running_timer += 0.33333334f;
             }
         }
         else
